@@ -19,6 +19,8 @@ using OrchardCore.DataPipelines.ViewModels;
 using OrchardCore.DisplayManagement.TagHelpers;
 using OrchardCore.Navigation.TagHelpers;
 
+[assembly: RazorCompiledItem(typeof(AspNetCoreGeneratedDocument.Views_Admin_Runs), "mvc.1.0.view", "/Views/Admin/Runs.cshtml")]
+
 namespace AspNetCoreGeneratedDocument
 {
     [RazorCompiledItemMetadata("Identifier", "/Views/Admin/Runs.cshtml")]

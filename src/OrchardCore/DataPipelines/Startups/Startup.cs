@@ -19,6 +19,17 @@ using OrchardCore.Workflows.Helpers;
 
 namespace OrchardCore.DataPipelines.Startups;
 
+public sealed class Startup : StartupBase
+{
+    public override void ConfigureServices(IServiceCollection services)
+    {
+        services.AddScoped<DataPipelineManager>();
+        services.AddSingleton<IBackgroundTask, DataPipelineRunsBackgroundTask>();
+        services.AddPermissionProvider<DataPipelinePermissionsProvider>();
+        services.AddNavigationProvider<DataPipelinesAdminMenu>();
+    }
+}
+
 /// <summary>
 /// Without a Feature attribute this belongs to the module's default feature, and it also needs the
 /// Contents feature enabled.

@@ -1,0 +1,6 @@
+namespace OrchardCore.DataPipelines.Services;
+
+public interface IDataTimeZoneResolver
+{
+    Task<TimeZoneInfo> GetTimeZoneAsync();
+}

@@ -1,0 +1,11 @@
+namespace OrchardCore.DataPipelines.SharedLinks;
+
+public enum SharedLinkAccessResult
+{
+    Allow,
+    NotFound,
+    TokenMismatch,
+    Expired,
+    UseCountExceeded,
+    NotAuthorized,
+}

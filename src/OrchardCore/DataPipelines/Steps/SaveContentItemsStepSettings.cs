@@ -1,0 +1,6 @@
+namespace OrchardCore.DataPipelines.Steps;
+
+public sealed class SaveContentItemsStepSettings
+{
+    public string ContentType { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace OrchardCore.DataPipelines.ViewModels;
+
+public sealed class DataPipelineActivityViewModel
+{
+    public string PipelineId { get; set; }
+}

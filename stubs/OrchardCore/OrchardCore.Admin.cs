@@ -1,0 +1,4 @@
+// Stand-in: the host's admin attribute.
+namespace OrchardCore.Admin;
+
+public sealed class AdminAttribute : Attribute;
