@@ -40,7 +40,7 @@ public sealed class AdminController(
             return pipeline is null ? NotFound() : View(pipeline);
         }
 
-        await TryUpdateModelAsync(pipeline, string.Empty, pipeline => pipeline.Name, pipeline => pipeline.DataSource, pipeline => pipeline.DataSet);
+        await TryUpdateModelAsync(pipeline, string.Empty, model => model.Name, model => model.DataSource, model => model.DataSet);
         if (string.IsNullOrWhiteSpace(pipeline.Name))
         {
             ModelState.AddModelError(nameof(pipeline.Name), "The name is required.");
