@@ -51,7 +51,6 @@ namespace AspNetCoreGeneratedDocument
         private static readonly TagHelperAttribute __tagHelperAttribute_14 = new TagHelperAttribute("data-url-af", new HtmlString("UnsafeUrl"), HtmlAttributeValueStyle.DoubleQuotes);
 
         private TagHelperExecutionContext __tagHelperExecutionContext;
-        private string __tagHelperStringValueBuffer;
         private TagHelperScopeManager __backed__tagHelperScopeManager;
         private ZoneTagHelper __OrchardCore_DisplayManagement_TagHelpers_ZoneTagHelper;
         private BreadcrumbTagHelper __OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper;
@@ -295,7 +294,7 @@ namespace AspNetCoreGeneratedDocument
 
                 // Cancelling needs the CanRun permission and is offered only for runs that have
                 // not completed.
-                if (Model.CanRun && run.IsCompleted == false)
+                if (Model.CanRun && !run.IsCompleted)
                 {
                     WriteLiteral("                                <div class=\"dropdown-divider\"></div>\n                                ");
                     BeginAnchor("c6abf793cce56ef3190ddf6fff74e869e735d2ce9c2b47b9bcc7c097f5683bc660061", () =>
@@ -474,8 +473,7 @@ namespace AspNetCoreGeneratedDocument
 
             BeginWriteTagHelperAttribute();
             WriteLiteral(value);
-            __tagHelperStringValueBuffer = EndWriteTagHelperAttribute();
-            routeValues[key] = __tagHelperStringValueBuffer;
+            routeValues[key] = EndWriteTagHelperAttribute();
             __tagHelperExecutionContext.AddTagHelperAttribute("asp-route-" + key, routeValues[key], HtmlAttributeValueStyle.DoubleQuotes);
         }
 
@@ -496,10 +494,9 @@ namespace AspNetCoreGeneratedDocument
         {
             BeginWriteTagHelperAttribute();
             Write(value);
-            __tagHelperStringValueBuffer = EndWriteTagHelperAttribute();
-            // The buffer already holds the rendered, encoded text. Wrapping it in Raw keeps it
+            // The written value is already rendered, encoded text. Wrapping it in Raw keeps it
             // from being encoded a second time inside the attribute.
-            __tagHelperExecutionContext.AddHtmlAttribute(name, Html.Raw(__tagHelperStringValueBuffer), HtmlAttributeValueStyle.DoubleQuotes);
+            __tagHelperExecutionContext.AddHtmlAttribute(name, Html.Raw(EndWriteTagHelperAttribute()), HtmlAttributeValueStyle.DoubleQuotes);
         }
 
         private void WriteHtmlAttribute(string name, object value)
