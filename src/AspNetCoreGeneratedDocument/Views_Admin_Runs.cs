@@ -30,25 +30,25 @@ namespace AspNetCoreGeneratedDocument
         private const string AnchorTagHelperTypeName = "Microsoft.AspNetCore.Mvc.TagHelpers.AnchorTagHelper";
         private const string FormTagHelperTypeName = "Microsoft.AspNetCore.Mvc.TagHelpers.FormTagHelper";
 
-        private static readonly TagHelperAttribute __tagHelperAttribute_0 = new TagHelperAttribute("action", "Index", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_1 = new TagHelperAttribute("controller", "Admin", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_2 = new TagHelperAttribute("area", "OrchardCore.DataPipelines", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_3 = new TagHelperAttribute("name", "DataPipelinesRuns", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_4 = new TagHelperAttribute("Name", "Title", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_5 = new TagHelperAttribute("asp-action", "Runs", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute BreadcrumbIndexAction = new TagHelperAttribute("action", "Index", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute BreadcrumbAdminController = new TagHelperAttribute("controller", "Admin", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute BreadcrumbArea = new TagHelperAttribute("area", "OrchardCore.DataPipelines", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute BreadcrumbName = new TagHelperAttribute("name", "DataPipelinesRuns", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute TitleZoneName = new TagHelperAttribute("Name", "Title", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute RunsAction = new TagHelperAttribute("asp-action", "Runs", HtmlAttributeValueStyle.DoubleQuotes);
         /// <summary>
         /// This is set explicitly to empty rather than omitted, so the "See every pipeline" link
         /// does not carry the current pipelineId along.
         /// </summary>
-        private static readonly TagHelperAttribute __tagHelperAttribute_6 = new TagHelperAttribute("asp-route-pipelineId", "", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_7 = new TagHelperAttribute("asp-action", "Edit", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_8 = new TagHelperAttribute("class", new HtmlString("btn btn-secondary"), HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_9 = new TagHelperAttribute("method", "get", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_10 = new TagHelperAttribute("asp-action", "Run", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_11 = new TagHelperAttribute("class", new HtmlString("btn btn-primary btn-sm me-1"), HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_12 = new TagHelperAttribute("class", new HtmlString("dropdown-item btn-sm"), HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_13 = new TagHelperAttribute("asp-action", "CancelRun", HtmlAttributeValueStyle.DoubleQuotes);
-        private static readonly TagHelperAttribute __tagHelperAttribute_14 = new TagHelperAttribute("data-url-af", new HtmlString("UnsafeUrl"), HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute EmptyPipelineIdRouteValue = new TagHelperAttribute("asp-route-pipelineId", "", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute EditAction = new TagHelperAttribute("asp-action", "Edit", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute SecondaryButtonClass = new TagHelperAttribute("class", new HtmlString("btn btn-secondary"), HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute GetMethod = new TagHelperAttribute("method", "get", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute RunAction = new TagHelperAttribute("asp-action", "Run", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute PrimaryButtonClass = new TagHelperAttribute("class", new HtmlString("btn btn-primary btn-sm me-1"), HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute DropdownItemClass = new TagHelperAttribute("class", new HtmlString("dropdown-item btn-sm"), HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute CancelRunAction = new TagHelperAttribute("asp-action", "CancelRun", HtmlAttributeValueStyle.DoubleQuotes);
+        private static readonly TagHelperAttribute UnsafeUrlAttribute = new TagHelperAttribute("data-url-af", new HtmlString("UnsafeUrl"), HtmlAttributeValueStyle.DoubleQuotes);
 
         private TagHelperExecutionContext __tagHelperExecutionContext;
         private TagHelperScopeManager __backed__tagHelperScopeManager;
@@ -104,8 +104,8 @@ namespace AspNetCoreGeneratedDocument
             __tagHelperExecutionContext = __tagHelperScopeManager.Begin("zone", TagMode.StartTagAndEndTag, "c6abf793cce56ef3190ddf6fff74e869e735d2ce9c2b47b9bcc7c097f5683bc611399", WriteTitleZoneAsync);
             __OrchardCore_DisplayManagement_TagHelpers_ZoneTagHelper = CreateTagHelper<ZoneTagHelper>();
             __tagHelperExecutionContext.Add(__OrchardCore_DisplayManagement_TagHelpers_ZoneTagHelper);
-            __OrchardCore_DisplayManagement_TagHelpers_ZoneTagHelper.Name = (string)__tagHelperAttribute_4.Value;
-            __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_4);
+            __OrchardCore_DisplayManagement_TagHelpers_ZoneTagHelper.Name = (string)TitleZoneName.Value;
+            __tagHelperExecutionContext.AddTagHelperAttribute(TitleZoneName);
             await RenderTagHelperAsync();
             WriteLiteral("\n\n");
 
@@ -114,13 +114,13 @@ namespace AspNetCoreGeneratedDocument
             __tagHelperExecutionContext.Add(__Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper);
             __Microsoft_AspNetCore_Mvc_TagHelpers_RenderAtEndOfFormTagHelper = CreateTagHelper<RenderAtEndOfFormTagHelper>();
             __tagHelperExecutionContext.Add(__Microsoft_AspNetCore_Mvc_TagHelpers_RenderAtEndOfFormTagHelper);
-            __Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper.Action = (string)__tagHelperAttribute_5.Value;
-            __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_5);
+            __Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper.Action = (string)RunsAction.Value;
+            __tagHelperExecutionContext.AddTagHelperAttribute(RunsAction);
             // The form route carries the current pipeline, so searching stays inside the pipeline
             // being viewed.
             AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper.RouteValues, FormTagHelperTypeName, "pipelineId", Model.Pipeline?.PipelineId);
-            __Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper.Method = (string)__tagHelperAttribute_9.Value;
-            __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_9);
+            __Microsoft_AspNetCore_Mvc_TagHelpers_FormTagHelper.Method = (string)GetMethod.Value;
+            __tagHelperExecutionContext.AddTagHelperAttribute(GetMethod);
             await RenderTagHelperAsync();
 
             WriteLiteral("\n\n<ul class=\"list-group\">\n    <li class=\"list-group-item text-bg-theme\">\n        <div class=\"row gx-3 align-items-center\">\n            <div class=\"col\">\n                ");
@@ -142,7 +142,7 @@ namespace AspNetCoreGeneratedDocument
             // This link omits the status route value, which clears the status filter while keeping
             // the pipeline and search text. It is marked active only when no status is selected.
             AddDropdownItemClass(Model.Status is null);
-            SetAnchorAction(__tagHelperAttribute_5);
+            SetAnchorAction(RunsAction);
             AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "pipelineId", Model.Pipeline?.PipelineId);
             AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "q", Model.Search);
             await RenderTagHelperAsync();
@@ -157,7 +157,7 @@ namespace AspNetCoreGeneratedDocument
                     return Task.CompletedTask;
                 });
                 AddDropdownItemClass(Model.Status == status);
-                SetAnchorAction(__tagHelperAttribute_5);
+                SetAnchorAction(RunsAction);
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "pipelineId", Model.Pipeline?.PipelineId);
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "q", Model.Search);
                 // Every item keeps pipelineId and q and only replaces status, so picking a status
@@ -200,7 +200,7 @@ namespace AspNetCoreGeneratedDocument
                     Write(run.PipelineName);
                     return Task.CompletedTask;
                 });
-                SetAnchorAction(__tagHelperAttribute_10);
+                SetAnchorAction(RunAction);
                 // The pipeline name and the Details button both lead to the same run page.
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "runId", run.RunId);
                 await RenderTagHelperAsync();
@@ -251,9 +251,9 @@ namespace AspNetCoreGeneratedDocument
                     Write(T["Details"]);
                     return Task.CompletedTask;
                 });
-                SetAnchorAction(__tagHelperAttribute_10);
+                SetAnchorAction(RunAction);
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "runId", run.RunId);
-                __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_11);
+                __tagHelperExecutionContext.AddHtmlAttribute(PrimaryButtonClass);
                 await RenderTagHelperAsync();
 
                 WriteLiteral("\n                    <div class=\"btn-group\"");
@@ -267,11 +267,11 @@ namespace AspNetCoreGeneratedDocument
                     Write(T["Open the pipeline"]);
                     return Task.CompletedTask;
                 });
-                SetAnchorAction(__tagHelperAttribute_7);
+                SetAnchorAction(EditAction);
                 // This uses the run's own pipeline, not Model.Pipeline, so it also works on the
                 // unscoped list where Model.Pipeline is null.
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "pipelineId", run.PipelineId);
-                __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_12);
+                __tagHelperExecutionContext.AddHtmlAttribute(DropdownItemClass);
                 await RenderTagHelperAsync();
                 WriteLiteral("\n");
 
@@ -285,9 +285,9 @@ namespace AspNetCoreGeneratedDocument
                         Write(T["Run history of the pipeline"]);
                         return Task.CompletedTask;
                     });
-                    SetAnchorAction(__tagHelperAttribute_5);
+                    SetAnchorAction(RunsAction);
                     AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "pipelineId", run.PipelineId);
-                    __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_12);
+                    __tagHelperExecutionContext.AddHtmlAttribute(DropdownItemClass);
                     await RenderTagHelperAsync();
                     WriteLiteral("\n");
                 }
@@ -302,10 +302,10 @@ namespace AspNetCoreGeneratedDocument
                         Write(T["Cancel the run"]);
                         return Task.CompletedTask;
                     });
-                    SetAnchorAction(__tagHelperAttribute_13);
+                    SetAnchorAction(CancelRunAction);
                     AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "runId", run.RunId);
-                    __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_12);
-                    __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_14);
+                    __tagHelperExecutionContext.AddHtmlAttribute(DropdownItemClass);
+                    __tagHelperExecutionContext.AddHtmlAttribute(UnsafeUrlAttribute);
                     AddLocalizedHtmlAttribute("data-title", T["Cancel the run"]);
                     AddLocalizedHtmlAttribute("data-message", T["Cancel this run?"]);
                     AddLocalizedHtmlAttribute("data-ok-text", T["Yes"]);
@@ -347,19 +347,19 @@ namespace AspNetCoreGeneratedDocument
                 });
                 __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper = CreateTagHelper<BreadcrumbItemTagHelper>();
                 __tagHelperExecutionContext.Add(__OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper);
-                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Action = (string)__tagHelperAttribute_0.Value;
-                __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_0);
-                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Controller = (string)__tagHelperAttribute_1.Value;
-                __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_1);
-                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Area = (string)__tagHelperAttribute_2.Value;
-                __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_2);
+                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Action = (string)BreadcrumbIndexAction.Value;
+                __tagHelperExecutionContext.AddTagHelperAttribute(BreadcrumbIndexAction);
+                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Controller = (string)BreadcrumbAdminController.Value;
+                __tagHelperExecutionContext.AddTagHelperAttribute(BreadcrumbAdminController);
+                __OrchardCore_Navigation_TagHelpers_BreadcrumbItemTagHelper.Area = (string)BreadcrumbArea.Value;
+                __tagHelperExecutionContext.AddTagHelperAttribute(BreadcrumbArea);
                 await RenderTagHelperAsync();
                 WriteLiteral("\n    ");
             });
             __OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper = CreateTagHelper<BreadcrumbTagHelper>();
             __tagHelperExecutionContext.Add(__OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper);
-            __OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper.Name = (string)__tagHelperAttribute_3.Value;
-            __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_3);
+            __OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper.Name = (string)BreadcrumbName.Value;
+            __tagHelperExecutionContext.AddTagHelperAttribute(BreadcrumbName);
             // The title names the pipeline only when the list is scoped to one.
             __OrchardCore_Navigation_TagHelpers_BreadcrumbTagHelper.Title = Model.Pipeline is null
                 ? T["Run History"]
@@ -408,15 +408,15 @@ namespace AspNetCoreGeneratedDocument
                     Write(T["See every pipeline"]);
                     return Task.CompletedTask;
                 });
-                SetAnchorAction(__tagHelperAttribute_5);
+                SetAnchorAction(RunsAction);
                 // This performs the same null guard as AddRouteValue, for a route value that comes
                 // from a fixed attribute.
                 if (__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues == null)
                 {
                     throw new InvalidOperationException(InvalidTagHelperIndexerAssignment("asp-route-pipelineId", AnchorTagHelperTypeName, "RouteValues"));
                 }
-                __Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues["pipelineId"] = (string)__tagHelperAttribute_6.Value;
-                __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_6);
+                __Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues["pipelineId"] = (string)EmptyPipelineIdRouteValue.Value;
+                __tagHelperExecutionContext.AddTagHelperAttribute(EmptyPipelineIdRouteValue);
                 await RenderTagHelperAsync();
                 WriteLiteral("\n                        </div>\n");
             }
@@ -431,9 +431,9 @@ namespace AspNetCoreGeneratedDocument
                     Write(T["Open the pipeline"]);
                     return Task.CompletedTask;
                 });
-                SetAnchorAction(__tagHelperAttribute_7);
+                SetAnchorAction(EditAction);
                 AddRouteValue(__Microsoft_AspNetCore_Mvc_TagHelpers_AnchorTagHelper.RouteValues, AnchorTagHelperTypeName, "pipelineId", Model.Pipeline.PipelineId);
-                __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_8);
+                __tagHelperExecutionContext.AddHtmlAttribute(SecondaryButtonClass);
                 await RenderTagHelperAsync();
                 WriteLiteral("\n                    </div>\n");
             }
